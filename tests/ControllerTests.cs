@@ -1,0 +1,39 @@
+using System.IO;
+using Xunit;
+
+namespace ePenGateway.Tests
+{
+    public class ControllerTests : DeviceTest
+    {
+        [Fact]
+        public void Connect_opens_the_device_and_dispose_closes_it()
+        {
+            Open(eDeviceType.Gateway);
+            Assert.True(pen._IsConnected());
+            Assert.Equal(100, pen.getWidth());
+            Assert.Equal(200, pen.getHeight());
+
+            pen._ConnectDispose();
+            Assert.False(pen._IsConnected());
+            Assert.NotSame(pen, ePenController.GetInstance());
+        }
+
+        [Fact]
+        public void Find_devices_lists_each_plugged_in_device()
+        {
+            File.WriteAllLines("ePenDevice.txt", new[] { "device Dongle 1234 5001 10 100 200", "device Pen 0a1b 7806 4 300 400" });
+            ushort pid = 0;
+            ushort vid = 0;
+            string name = null;
+            eDeviceType type = eDeviceType.Unknow;
+
+            Assert.Equal(2, pen._GetDeviceCount());
+            Assert.True(pen._GetAvailableDevice(1, ref pid, ref vid, ref name, ref type));
+            Assert.Equal("Pen", name);
+            Assert.Equal(0x0a1b, vid);
+            Assert.Equal(0x7806, pid);
+            Assert.Equal(eDeviceType.TelmeVex_P1, type);
+            Assert.False(pen._GetAvailableDevice(2, ref pid, ref vid, ref name, ref type));
+        }
+    }
+}
