@@ -137,7 +137,7 @@ namespace ePenGateway
         [DllImport("ePenUsbWrapper.dll", CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Ansi)]
         internal static extern void SetClassPwd(string pwd, int len);
 
-        [DllImport("RobotUsbWrapper.dll", CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Ansi)]
+        [DllImport("ePenUsbWrapper.dll", CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Ansi)]
         internal static extern void SetStudentID(string id, int len);
 
         /// <summary>

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using Xunit;
 
@@ -34,6 +35,28 @@ namespace ePenGateway.Tests
             Assert.Equal(0x7806, pid);
             Assert.Equal(eDeviceType.TelmeVex_P1, type);
             Assert.False(pen._GetAvailableDevice(2, ref pid, ref vid, ref name, ref type));
+        }
+
+        [Fact]
+        public void Commands_and_settings_reach_the_native_library()
+        {
+            Open(eDeviceType.Gateway);
+            pen._Send(cmdId.GetConfig);
+            pen._SetConfig(1, 2, 3);
+            pen._Update("mcu.bin", "ble.bin", IntPtr.Zero);
+            pen.connectSlaveDevice(4);
+            pen.setSlaveDeviceName("Pen1");
+            pen.setIsHorizontal(true);
+            pen.rotate(90);
+            pen.setPenWidthF(1.5f);
+            pen.setPressStatus(true);
+            pen.setPage(2);
+            pen.setPointDelay(0.5f);
+            pen.setPointDamping(0.25f);
+            pen.setKey("key");
+            pen.setClassSSID("class", 5);
+            pen.setClassPwd("secret", 6);
+            pen.setStudentID("42", 2);
         }
     }
 }
