@@ -423,11 +423,17 @@ namespace ePenGateway
                     }
                     break;
                 case ROBOT_NEBULA_TYPE.ROBOT_EXIT_VOTE:
-                    if (exitVoteEvt != null)
                     {
                         byte bValue = the_result.payload[0];
                         string strValue = bValue.ToString();
-                        exitVoteEvt(the_result.payload);
+                        if (exitVotePatternEvt != null)
+                        {
+                            exitVotePatternEvt(strValue);
+                        }
+                        if (exitVoteEvt != null)
+                        {
+                            exitVoteEvt(the_result.payload);
+                        }
                     }
                     break;
                 // For mass data, reserved carries the index of the sub-device that produced the

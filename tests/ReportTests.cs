@@ -86,6 +86,14 @@ namespace ePenGateway.Tests
         }
 
         [Fact]
+        public void Exit_vote_raises_the_vote_pattern_without_an_exit_vote_subscriber()
+        {
+            pen.exitVotePatternEvt += value => Seen(value);
+            Open(eDeviceType.Gateway, "03 00 03 01");
+            Assert.Equal("3", Next());
+        }
+
+        [Fact]
         public void Offline_note_sync_gives_count_header_points_and_end()
         {
             pen.startSyncNoteDataEvt += (byte count, ref note_header_info header) => Seen($"begin {count} {header.note_len:x} "
