@@ -1085,6 +1085,10 @@ namespace ePenGateway
 
         public void outputPointData(byte bIndex, byte bPenStatus, short bx, short by, short bPress)
         {
+            if (m_dataDelgate != null)
+            {
+                m_dataDelgate(bIndex, bPenStatus, bx, by, bPress);
+            }
         }
         public int _GetDeviceCount()
         {

@@ -58,5 +58,14 @@ namespace ePenGateway.Tests
             pen.setClassPwd("secret", 6);
             pen.setStudentID("42", 2);
         }
+
+        [Fact]
+        public void Output_point_data_reaches_the_point_delegate()
+        {
+            ePenController.returnPointData points = (index, status, x, y, press) => Seen($"{index} {status} {x} {y} {press}");
+            pen.initDeletgate(ref points);
+            pen.outputPointData(2, 17, 100, 200, 300);
+            Assert.Equal("2 17 100 200 300", Next());
+        }
     }
 }
