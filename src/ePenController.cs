@@ -221,6 +221,7 @@ namespace ePenGateway
             {
                 m_bRuning = true;
                 m_handleDataThread = new Thread(handleData);
+                m_handleDataThread.IsBackground = true;
                 m_handleDataThread.Start();
             }
         }
@@ -395,11 +396,11 @@ namespace ePenGateway
                         if (nodeStatusEvt != null)
                         {
                             nodeStatusEvt((NODE_STATUS)node_state.device_status);
-                            //获取离线笔记通知
-                            if (getOfflineNoteDataEvt != null)
-                            {
-                                getOfflineNoteDataEvt(node_state.note_num);
-                            }
+                        }
+                        //获取离线笔记通知
+                        if (getOfflineNoteDataEvt != null)
+                        {
+                            getOfflineNoteDataEvt(node_state.note_num);
                         }
                     }
                     break;
@@ -1058,7 +1059,7 @@ namespace ePenGateway
             // NUL to drop the padding.
             strName = Encoding.ASCII.GetString(WAID.szDevName);
             int index = strName.IndexOf('\0');
-            if(index > 0)
+            if(index >= 0)
             {
                 strName = strName.Substring(0, index);
             }

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Reflection;
+using System.Threading;
 using Xunit;
 
 namespace ePenGateway.Tests
@@ -13,6 +15,10 @@ namespace ePenGateway.Tests
             Assert.True(pen._IsConnected());
             Assert.Equal(100, pen.getWidth());
             Assert.Equal(200, pen.getHeight());
+            // A worker that is not a background thread keeps the process alive when the
+            // application exits without _ConnectDispose.
+            Thread worker = (Thread)typeof(ePenController).GetField("m_handleDataThread", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(pen);
+            Assert.True(worker.IsBackground);
 
             pen._ConnectDispose();
             Assert.False(pen._IsConnected());
