@@ -369,7 +369,7 @@ namespace ePenGateway
             ROBOT_NEBULA_TYPE type = (ROBOT_NEBULA_TYPE)the_result.cmd_id;
             switch (type)
             {
-                case ROBOT_NEBULA_TYPE.ROBOT_GATEWAY_STATUS:	// 上线下线 ok
+                case ROBOT_NEBULA_TYPE.ROBOT_GATEWAY_STATUS:	// 上线下线
                     {
                         object obj = ByteToStruct(the_result.payload, typeof(node_status));
                         if (obj == null)
@@ -385,7 +385,7 @@ namespace ePenGateway
                         }
                     }
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_NODE_STATUS:	// ok
+                case ROBOT_NEBULA_TYPE.ROBOT_NODE_STATUS:
                     {
                         object obj = ByteToStruct(the_result.payload, typeof(node_status));
                         if (obj == null)
@@ -439,7 +439,7 @@ namespace ePenGateway
                     break;
                 // For mass data, reserved carries the index of the sub-device that produced the
                 // point. The original packet and P1 paths pass 0 instead.
-                case ROBOT_NEBULA_TYPE.ROBOT_MASS_DATA:    // ok
+                case ROBOT_NEBULA_TYPE.ROBOT_MASS_DATA:
                     {
                         if (m_dataDelgate == null)
                         {
@@ -458,14 +458,14 @@ namespace ePenGateway
                         }
                     }
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_GATEWAY_ERROR:	//ok
+                case ROBOT_NEBULA_TYPE.ROBOT_GATEWAY_ERROR:
                     if (gatewayErrorEvt != null)
                     {
                         byte bs = the_result.payload[0];
                         gatewayErrorEvt((NEBULA_ERROR)bs);
                     }
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_SET_DEVICE_NUM:	// ok
+                case ROBOT_NEBULA_TYPE.ROBOT_SET_DEVICE_NUM:
                     if (setDeviceNetNumEvt != null)
                     {
                         // A first byte of 0 means success, and bytes 1 to 3 are the custom, class
@@ -482,25 +482,25 @@ namespace ePenGateway
 
                     }
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_FIRMWARE_DATA:	// ok
+                case ROBOT_NEBULA_TYPE.ROBOT_FIRMWARE_DATA:
                     if (firWareEvt != null)
                     {
                         firWareEvt(the_result.payload[0]);
                     }
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_RAW_RESULT:	//ok
+                case ROBOT_NEBULA_TYPE.ROBOT_RAW_RESULT:
                     if (rawResultEvt != null)
                     {
                         rawResultEvt(the_result.payload[0]);
                     }
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_GATEWAY_REBOOT:	// ok
+                case ROBOT_NEBULA_TYPE.ROBOT_GATEWAY_REBOOT:
                     if (gatewayRebootEvt != null)
                     {
                         gatewayRebootEvt(the_result.payload[0]);
                     }
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_GATEWAY_VERSION:	// ok
+                case ROBOT_NEBULA_TYPE.ROBOT_GATEWAY_VERSION:
                     if (gatewatVersionEvt != null)
                     {
                         object obj = ByteToStruct(the_result.payload, typeof(ST_DEVICE_INFO));
@@ -518,7 +518,7 @@ namespace ePenGateway
                         gatewatVersionEvt(strVesion, info.custom_num, info.class_num, info.device_num, strMac);
                     }
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_DEVICE_CHANGE:	//ok
+                case ROBOT_NEBULA_TYPE.ROBOT_DEVICE_CHANGE:
                     if (deviceChangeEvt != null)
                     {
                         bool stats = the_result.reserved == 0 ? true : false;
@@ -526,25 +526,25 @@ namespace ePenGateway
                         deviceChangeEvt(stats, pid);
                     }
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_NODE_MODE:	//ok
+                case ROBOT_NEBULA_TYPE.ROBOT_NODE_MODE:
                     if (nodeDeviceModeEvt != null)
                     {
                         nodeDeviceModeEvt(the_result.payload[0]);
                     }
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_KEY_PRESS:	//ok
+                case ROBOT_NEBULA_TYPE.ROBOT_KEY_PRESS:
                     if (keyPressEvt != null)
                     {
                         keyPressEvt((eKeyPress)the_result.payload[0]);
                     }
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_SHOW_PAGE:	//ok
+                case ROBOT_NEBULA_TYPE.ROBOT_SHOW_PAGE:
                     if (showPageEvt != null)
                     {
                         showPageEvt(the_result.reserved,the_result.payload[0], the_result.payload[1]);
                     }
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_ORIGINAL_PACKET:	//ok
+                case ROBOT_NEBULA_TYPE.ROBOT_ORIGINAL_PACKET:
                     {
                         if (m_dataDelgate == null)
                         {
@@ -562,7 +562,7 @@ namespace ePenGateway
                         m_dataDelgate(0, pen_info.nStatus, pen_info.nX, pen_info.nY, pen_info.nPress);
                     }
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_OPTIMIZE_PACKET:	// ok
+                case ROBOT_NEBULA_TYPE.ROBOT_OPTIMIZE_PACKET:
                     if (returnOptimizePointDataEvt != null)
                     {
                         object obj = ByteToStruct(the_result.payload, typeof(PEN_INFOF));
@@ -574,7 +574,7 @@ namespace ePenGateway
                         returnOptimizePointDataEvt(mt.nStatus, mt.nX, mt.nY, mt.fPenWidth);
                     }
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_EXIT_VOTE_MULIT:	// ok
+                case ROBOT_NEBULA_TYPE.ROBOT_EXIT_VOTE_MULIT:
                     if (multiVoteResultEvt != null)
                     {
                         object obj = ByteToStruct(the_result.payload, typeof(multi_vote_result));
@@ -586,13 +586,13 @@ namespace ePenGateway
                         multiVoteResultEvt(result);
                     }
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_VOTE_ANSWER:	//ok
+                case ROBOT_NEBULA_TYPE.ROBOT_VOTE_ANSWER:
                     if (voteAnswerResultEvt != null)
                     {
                         voteAnswerResultEvt(the_result.payload[0], the_result.payload[1]);
                     }                  
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_SYNC_TRANS_BEGIN: //ok
+                case ROBOT_NEBULA_TYPE.ROBOT_SYNC_TRANS_BEGIN:
                     if (startSyncNoteDataEvt != null)
                     {
                         // The note count comes from the reserved byte, not from the payload. The
@@ -602,13 +602,13 @@ namespace ePenGateway
                         startSyncNoteDataEvt(noteCount, ref headerInfo);
                     }
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_SYNC_TRANS_END: //ok
+                case ROBOT_NEBULA_TYPE.ROBOT_SYNC_TRANS_END:
                     if (endSyncNoteDataEvt != null)
                     {
                         endSyncNoteDataEvt();
                     }
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_SYNC_PACKET: //ok
+                case ROBOT_NEBULA_TYPE.ROBOT_SYNC_PACKET:
                     {
                         object obj = ByteToStruct(the_result.payload, typeof(PEN_INFO));
                         if (obj == null)
@@ -624,7 +624,7 @@ namespace ePenGateway
                         }
                     }
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_MASS_MAC:	//ok
+                case ROBOT_NEBULA_TYPE.ROBOT_MASS_MAC:
                     if (subDeviceMacEvt != null)
                     {
                         string strMac = string.Empty;
@@ -641,14 +641,14 @@ namespace ePenGateway
                         subDeviceMacEvt(the_result.reserved,strMac);
                     }                 
                     break;
-                case ROBOT_NEBULA_TYPE.TELMEVEX_TYPE:	//ok
+                case ROBOT_NEBULA_TYPE.TELMEVEX_TYPE:
                     if (retPenTypeEvt != null)
                     {
                         int ntype = Convert.ToInt32(the_result.payload[0]);
                         retPenTypeEvt(ntype);
                     }
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_SEARCH_STORAGE:	//  ok
+                case ROBOT_NEBULA_TYPE.ROBOT_SEARCH_STORAGE:
                     {
                         object obj = ByteToStruct(the_result.payload, typeof(storage_info));
                         if (obj == null)
@@ -666,47 +666,47 @@ namespace ePenGateway
                         }
                     }
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_ENTER_VOTE:	//ok
+                case ROBOT_NEBULA_TYPE.ROBOT_ENTER_VOTE:
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_ENTER_SYNC:	//ok
+                case ROBOT_NEBULA_TYPE.ROBOT_ENTER_SYNC:
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_EXIT_SYNC:	//ok
+                case ROBOT_NEBULA_TYPE.ROBOT_EXIT_SYNC:
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_GET_SYNC_HEAD:	//ok
+                case ROBOT_NEBULA_TYPE.ROBOT_GET_SYNC_HEAD:
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_SET_PASSWORD:	// ok
+                case ROBOT_NEBULA_TYPE.ROBOT_SET_PASSWORD:
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_SET_CLASS_SSID:	//ok
+                case ROBOT_NEBULA_TYPE.ROBOT_SET_CLASS_SSID:
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_SET_CLASS_PWD:		//ok
+                case ROBOT_NEBULA_TYPE.ROBOT_SET_CLASS_PWD:
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_SET_STUDENT_ID:	//ok
+                case ROBOT_NEBULA_TYPE.ROBOT_SET_STUDENT_ID:
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_SET_SECRET:	//ok
+                case ROBOT_NEBULA_TYPE.ROBOT_SET_SECRET:
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_UPDATE_SEARCH:	//ok
+                case ROBOT_NEBULA_TYPE.ROBOT_UPDATE_SEARCH:
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_UPDATE_WIFI:	//ok
+                case ROBOT_NEBULA_TYPE.ROBOT_UPDATE_WIFI:
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_ENTER_BIG_DATA:	//ok
+                case ROBOT_NEBULA_TYPE.ROBOT_ENTER_BIG_DATA:
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_EXIT_BIG_DATA:	//ok
+                case ROBOT_NEBULA_TYPE.ROBOT_EXIT_BIG_DATA:
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_ENTER_DFU:	//ok
+                case ROBOT_NEBULA_TYPE.ROBOT_ENTER_DFU:
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_FIRMWARE_LEN:	//ok
+                case ROBOT_NEBULA_TYPE.ROBOT_FIRMWARE_LEN:
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_FIRMWARE_CHECK_SUM:	//ok
+                case ROBOT_NEBULA_TYPE.ROBOT_FIRMWARE_CHECK_SUM:
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_EXIT_DFU:	//ok
+                case ROBOT_NEBULA_TYPE.ROBOT_EXIT_DFU:
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_DEVICE_CHANGED:	//ok
+                case ROBOT_NEBULA_TYPE.ROBOT_DEVICE_CHANGED:
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_NODE_INFO:		//ok
+                case ROBOT_NEBULA_TYPE.ROBOT_NODE_INFO:
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_NODE_ERROR:	//ok
+                case ROBOT_NEBULA_TYPE.ROBOT_NODE_ERROR:
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_SET_RTC: //ok 设置时间
+                case ROBOT_NEBULA_TYPE.ROBOT_SET_RTC: // 设置时间
                     break;
                 default:
                     break;
@@ -722,7 +722,7 @@ namespace ePenGateway
             ROBOT_NEBULA_TYPE type = (ROBOT_NEBULA_TYPE)report.cmd_id;
             switch (type)
             {
-                case ROBOT_NEBULA_TYPE.ROBOT_DONGLE_STATUS: //ok
+                case ROBOT_NEBULA_TYPE.ROBOT_DONGLE_STATUS:
                     {
                         byte status = report.payload[0];
                         byte mode = report.payload[1];
@@ -746,7 +746,7 @@ namespace ePenGateway
                         }
                     }
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_DONGLE_VERSION:        //ok
+                case ROBOT_NEBULA_TYPE.ROBOT_DONGLE_VERSION:
                     {
                         object obj = ByteToStruct(report.payload, typeof(st_version));
                         if (dongleVersionEvt != null)
@@ -755,7 +755,7 @@ namespace ePenGateway
                         }
                     }
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_DONGLE_SCAN_RES:       //ok
+                case ROBOT_NEBULA_TYPE.ROBOT_DONGLE_SCAN_RES:
                     {
                         st_ble_device device = (st_ble_device)ByteToStruct(report.payload, typeof(st_ble_device));
                         if (dongleScanResultEvt != null)
@@ -764,7 +764,7 @@ namespace ePenGateway
                         }
                     }
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_SLAVE_STATUS:      //ok
+                case ROBOT_NEBULA_TYPE.ROBOT_SLAVE_STATUS:
                     {
                         object obj = ByteToStruct(report.payload, typeof(node_status));
                         if (slaveStatusEvt != null)
@@ -790,29 +790,29 @@ namespace ePenGateway
 
                     }
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_SLAVE_ERROR:	//ok
+                case ROBOT_NEBULA_TYPE.ROBOT_SLAVE_ERROR:
                     if (slaveErrorEvt != null)
                     {
                         slaveErrorEvt((eSlaveError)report.payload[0]);
                     }
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_ENTER_ADJUST_MODE:	//ok
+                case ROBOT_NEBULA_TYPE.ROBOT_ENTER_ADJUST_MODE:
                     if (enterAdjustModeEvt != null)
                     {
                         enterAdjustModeEvt();
                     }
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_MODULE_ADJUST_RESULT:	//ok
+                case ROBOT_NEBULA_TYPE.ROBOT_MODULE_ADJUST_RESULT:
                     if (adjustResultEvt != null)
                     {
                         adjustResultEvt((eAdujstResult)report.payload[0]);
                     }
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_SET_NAME:	//ok
+                case ROBOT_NEBULA_TYPE.ROBOT_SET_NAME:
                     break;
                 case ROBOT_NEBULA_TYPE.ROBOT_MODULE_VERSION:
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_ORIGINAL_PACKET:	// ok
+                case ROBOT_NEBULA_TYPE.ROBOT_ORIGINAL_PACKET:
                     {
                         object obj = ByteToStruct(report.payload, typeof(PEN_INFO));
                         if (dongleDataPacketEvt != null)
@@ -826,7 +826,7 @@ namespace ePenGateway
                         }
                     }
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_OPTIMIZE_PACKET:	//ok
+                case ROBOT_NEBULA_TYPE.ROBOT_OPTIMIZE_PACKET:
                     {
                         object obj = ByteToStruct(report.payload, typeof(PEN_INFOF));
                         if (dongleDataOptimizePacketEvt != null)
@@ -836,7 +836,7 @@ namespace ePenGateway
                         }
                     }
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_SYNC_TRANS_BEGIN: //ok
+                case ROBOT_NEBULA_TYPE.ROBOT_SYNC_TRANS_BEGIN:
                     if (startSyncNoteDataEvt != null)
                     {
                         byte noteCount = report.reserved;
@@ -844,13 +844,13 @@ namespace ePenGateway
                         startSyncNoteDataEvt(noteCount, ref noteHeaderInfo);
                     }
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_SYNC_TRANS_END: //ok
+                case ROBOT_NEBULA_TYPE.ROBOT_SYNC_TRANS_END:
                     if (endSyncNoteDataEvt != null)
                     {
                         endSyncNoteDataEvt();
                     }
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_SYNC_PACKET: //ok
+                case ROBOT_NEBULA_TYPE.ROBOT_SYNC_PACKET:
                     {
                         object obj = ByteToStruct(report.payload, typeof(PEN_INFO));
                         if (obj == null)
@@ -864,19 +864,19 @@ namespace ePenGateway
                         }
                     }
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_ENTER_SYNC:	//ok
+                case ROBOT_NEBULA_TYPE.ROBOT_ENTER_SYNC:
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_EXIT_SYNC:	//ok
+                case ROBOT_NEBULA_TYPE.ROBOT_EXIT_SYNC:
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_GET_SYNC_HEAD:	//ok
+                case ROBOT_NEBULA_TYPE.ROBOT_GET_SYNC_HEAD:
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_KEY_PRESS:	//ok
+                case ROBOT_NEBULA_TYPE.ROBOT_KEY_PRESS:
                     if (keyPressEvt != null)
                     {
                         keyPressEvt((eKeyPress)report.payload[0]);
                     }
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_SHOW_PAGE:	//ok
+                case ROBOT_NEBULA_TYPE.ROBOT_SHOW_PAGE:
                     if (showPageEvt != null)
                     {
                         // The dongle serves one pen, so the device index is fixed at 0. The Nebula
@@ -884,7 +884,7 @@ namespace ePenGateway
                         showPageEvt(0, report.payload[0], report.payload[1]);
                     }
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_DEVICE_CHANGE:	//ok
+                case ROBOT_NEBULA_TYPE.ROBOT_DEVICE_CHANGE:
                     if (deviceChangeEvt != null)
                     {
                         bool stats = report.reserved == 0 ? true : false;
@@ -892,11 +892,11 @@ namespace ePenGateway
                         deviceChangeEvt(stats, pid);
                     }
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_VOTE_ANSWER:	//ok
+                case ROBOT_NEBULA_TYPE.ROBOT_VOTE_ANSWER:
                     break;
                 case ROBOT_NEBULA_TYPE.ROBOT_SET_RTC:
                     break;
-                case ROBOT_NEBULA_TYPE.ROBOT_SEARCH_STORAGE:	//ok
+                case ROBOT_NEBULA_TYPE.ROBOT_SEARCH_STORAGE:
                     {
                         object obj = ByteToStruct(report.payload, typeof(storage_info));
                         if (obj == null)
