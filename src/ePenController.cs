@@ -298,7 +298,7 @@ namespace ePenGateway
                     // A reserved value of 0 maps to true and any other value maps to false. The
                     // product id is read from the first two payload bytes in machine byte order,
                     // so on little-endian hardware the bytes 0x34, 0x12 give 0x1234.
-                    bool stats = report.reserved == 0 ? true : false;
+                    bool stats = report.reserved == 0;
                     ushort pid = BitConverter.ToUInt16(report.payload, 0);
                     deviceChangeEvt(stats, pid);
                 }
@@ -354,7 +354,7 @@ namespace ePenGateway
                     if (m_dataDelgate != null)
                     {
                         //报点事件
-                        m_dataDelgate((byte)0, t.nStatus, t.nX, t.nY, t.nPress);
+                        m_dataDelgate(0, t.nStatus, t.nX, t.nY, t.nPress);
                     }
                 }
             }  
@@ -417,7 +417,7 @@ namespace ePenGateway
                             if (oldValue != m_deviceStatus[i])
                             {
                                 m_deviceStatus[i] = oldValue;
-                                bFlag = oldValue == 0 ? false : true;
+                                bFlag = oldValue != 0;
                                 onlineStatusEvt(i, bFlag);
                             }
                         }
@@ -461,8 +461,7 @@ namespace ePenGateway
                 case ROBOT_NEBULA_TYPE.ROBOT_GATEWAY_ERROR:
                     if (gatewayErrorEvt != null)
                     {
-                        byte bs = the_result.payload[0];
-                        gatewayErrorEvt((NEBULA_ERROR)bs);
+                        gatewayErrorEvt((NEBULA_ERROR)the_result.payload[0]);
                     }
                     break;
                 case ROBOT_NEBULA_TYPE.ROBOT_SET_DEVICE_NUM:
@@ -521,7 +520,7 @@ namespace ePenGateway
                 case ROBOT_NEBULA_TYPE.ROBOT_DEVICE_CHANGE:
                     if (deviceChangeEvt != null)
                     {
-                        bool stats = the_result.reserved == 0 ? true : false;
+                        bool stats = the_result.reserved == 0;
                         ushort pid = BitConverter.ToUInt16(the_result.payload, 0);
                         deviceChangeEvt(stats, pid);
                     }
@@ -627,7 +626,6 @@ namespace ePenGateway
                 case ROBOT_NEBULA_TYPE.ROBOT_MASS_MAC:
                     if (subDeviceMacEvt != null)
                     {
-                        string strMac = string.Empty;
                         StringBuilder Str = new StringBuilder();
                         // Only the first six payload bytes form the address, printed as uppercase
                         // hex with no separators, for example "001A2B3C4D5E". GetMac produces
@@ -636,16 +634,14 @@ namespace ePenGateway
                         {
                             Str.Append(the_result.payload[i].ToString("X2"));
                         }
-                        strMac = Str.ToString();
                         // reserved identifies which sub-device this address belongs to.
-                        subDeviceMacEvt(the_result.reserved,strMac);
+                        subDeviceMacEvt(the_result.reserved, Str.ToString());
                     }                 
                     break;
                 case ROBOT_NEBULA_TYPE.TELMEVEX_TYPE:
                     if (retPenTypeEvt != null)
                     {
-                        int ntype = Convert.ToInt32(the_result.payload[0]);
-                        retPenTypeEvt(ntype);
+                        retPenTypeEvt(the_result.payload[0]);
                     }
                     break;
                 case ROBOT_NEBULA_TYPE.ROBOT_SEARCH_STORAGE:
@@ -658,11 +654,7 @@ namespace ePenGateway
                         if (retSearchStorageEvt != null)
                         {
                             storage_info storeInfo = (storage_info)obj;
-                            // Convert.ToInt32 throws OverflowException rather than wrapping when a
-                            // field value is outside int range.
-                            int nfree = Convert.ToInt32(storeInfo.free);
-                            int ntotal = Convert.ToInt32(storeInfo.total);
-                            retSearchStorageEvt(nfree, ntotal);
+                            retSearchStorageEvt(storeInfo.free, storeInfo.total);
                         }
                     }
                     break;
@@ -887,7 +879,7 @@ namespace ePenGateway
                 case ROBOT_NEBULA_TYPE.ROBOT_DEVICE_CHANGE:
                     if (deviceChangeEvt != null)
                     {
-                        bool stats = report.reserved == 0 ? true : false;
+                        bool stats = report.reserved == 0;
                         ushort pid = BitConverter.ToUInt16(report.payload, 0);
                         deviceChangeEvt(stats, pid);
                     }
@@ -906,9 +898,7 @@ namespace ePenGateway
                         if (retSearchStorageEvt != null)
                         {
                             storage_info storeInfo = (storage_info)obj;
-                            int nfree = Convert.ToInt32(storeInfo.free);
-                            int ntotal = Convert.ToInt32(storeInfo.total);
-                            retSearchStorageEvt(nfree, ntotal);
+                            retSearchStorageEvt(storeInfo.free, storeInfo.total);
                         }
                     }
                     break;
@@ -960,9 +950,8 @@ namespace ePenGateway
         public void _ConnectInitialize(eDeviceType eDevTy,IntPtr pContext)
         {
             m_ps = new DataCallBack(recv_data);
-            eDeviceType tye = eDevTy;
             m_deviveType = eDevTy;
-            ConnectInitialize((int)tye, m_ps, pContext);
+            ConnectInitialize((int)eDevTy, m_ps, pContext);
         }
         /// <summary>
         /// This is called by native code, on a thread it owns. Each report is read as exactly 62
