@@ -556,8 +556,8 @@ namespace ePenGateway
                         }
                         PEN_INFO pen_info = (PEN_INFO)obj;
                         // Pressure from the device is replaced with a 0/1 flag derived from the
-                        // status. Only status 17 maps to 1, and every other status maps to 0.
-                        pen_info.nPress = pen_info.nStatus == 17 ? (short)1 : (short)0;
+                        // status. Only PEN_WRITE maps to 1, and every other status maps to 0.
+                        pen_info.nPress = pen_info.nStatus == (byte)ePenStatus.PEN_WRITE ? (short)1 : (short)0;
                         m_dataDelgate(0, pen_info.nStatus, pen_info.nX, pen_info.nY, pen_info.nPress);
                     }
                     break;
@@ -811,8 +811,8 @@ namespace ePenGateway
                         {
                             PEN_INFO pen_info = (PEN_INFO)obj;
                             // This uses the same 0/1 pressure rule as the Nebula original packet:
-                            // only status 17 means pressed.
-                            pen_info.nPress = pen_info.nStatus == 17 ? (short)1 : (short)0;
+                            // only PEN_WRITE means pressed.
+                            pen_info.nPress = pen_info.nStatus == (byte)ePenStatus.PEN_WRITE ? (short)1 : (short)0;
                             Console.WriteLine("recv dongle origin packet x = {0} y = {1} press = {2}", pen_info.nX, pen_info.nY, pen_info.nPress);
                             dongleDataPacketEvt(pen_info);
                         }
