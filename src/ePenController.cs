@@ -364,14 +364,14 @@ namespace ePenGateway
         /// This parses reports from gateway-style devices. Many command ids are only
         /// acknowledgements and deliberately raise nothing; those are the empty cases near the end.
         /// </summary>
-        private void handleNebulaData(ref ROBOT_REPORT the_result)
+        private void handleNebulaData(ref ROBOT_REPORT report)
         {
-            ROBOT_NEBULA_TYPE type = (ROBOT_NEBULA_TYPE)the_result.cmd_id;
+            ROBOT_NEBULA_TYPE type = (ROBOT_NEBULA_TYPE)report.cmd_id;
             switch (type)
             {
                 case ROBOT_NEBULA_TYPE.ROBOT_GATEWAY_STATUS:	// 上线下线
                     {
-                        object obj = ByteToStruct(the_result.payload, typeof(node_status));
+                        object obj = ByteToStruct(report.payload, typeof(node_status));
                         if (obj == null)
                         {
                             break;
@@ -387,7 +387,7 @@ namespace ePenGateway
                     break;
                 case ROBOT_NEBULA_TYPE.ROBOT_NODE_STATUS:
                     {
-                        object obj = ByteToStruct(the_result.payload, typeof(node_status));
+                        object obj = ByteToStruct(report.payload, typeof(node_status));
                         if (obj == null)
                         {
                             break;
@@ -411,13 +411,13 @@ namespace ePenGateway
                         // The index i also indexes m_deviceStatus, so the payload must not be
                         // longer than its 60 entries. An event fires only for slots whose byte
                         // changed, and a nonzero byte means online.
-                        for (int i = 0; i < the_result.payload.Length; i++)
+                        for (int i = 0; i < report.payload.Length; i++)
                         {
-                            byte oldValue = the_result.payload[i];
-                            if (oldValue != m_deviceStatus[i])
+                            byte newValue = report.payload[i];
+                            if (newValue != m_deviceStatus[i])
                             {
-                                m_deviceStatus[i] = oldValue;
-                                bFlag = oldValue != 0;
+                                m_deviceStatus[i] = newValue;
+                                bFlag = newValue != 0;
                                 onlineStatusEvt(i, bFlag);
                             }
                         }
@@ -425,7 +425,7 @@ namespace ePenGateway
                     break;
                 case ROBOT_NEBULA_TYPE.ROBOT_EXIT_VOTE:
                     {
-                        byte bValue = the_result.payload[0];
+                        byte bValue = report.payload[0];
                         string strValue = bValue.ToString();
                         if (exitVotePatternEvt != null)
                         {
@@ -433,7 +433,7 @@ namespace ePenGateway
                         }
                         if (exitVoteEvt != null)
                         {
-                            exitVoteEvt(the_result.payload);
+                            exitVoteEvt(report.payload);
                         }
                     }
                     break;
@@ -445,7 +445,7 @@ namespace ePenGateway
                         {
                             break;
                         }
-                        object obj = ByteToStruct(the_result.payload, typeof(PEN_INFO));
+                        object obj = ByteToStruct(report.payload, typeof(PEN_INFO));
                         if (obj == null)
                         {
                             break;
@@ -454,14 +454,14 @@ namespace ePenGateway
                         if (m_dataDelgate != null)
                         {
                             //报点事件
-                            m_dataDelgate(the_result.reserved, pen_info.nStatus, pen_info.nX, pen_info.nY, pen_info.nPress);
+                            m_dataDelgate(report.reserved, pen_info.nStatus, pen_info.nX, pen_info.nY, pen_info.nPress);
                         }
                     }
                     break;
                 case ROBOT_NEBULA_TYPE.ROBOT_GATEWAY_ERROR:
                     if (gatewayErrorEvt != null)
                     {
-                        gatewayErrorEvt((NEBULA_ERROR)the_result.payload[0]);
+                        gatewayErrorEvt((NEBULA_ERROR)report.payload[0]);
                     }
                     break;
                 case ROBOT_NEBULA_TYPE.ROBOT_SET_DEVICE_NUM:
@@ -470,9 +470,9 @@ namespace ePenGateway
                         // A first byte of 0 means success, and bytes 1 to 3 are the custom, class
                         // and device numbers in that order. On failure the numbers are reported as
                         // zeros, not read from the payload.
-                        if (the_result.payload[0] == 0)
+                        if (report.payload[0] == 0)
                         {
-                            setDeviceNetNumEvt(true, the_result.payload[1], the_result.payload[2], the_result.payload[3]);
+                            setDeviceNetNumEvt(true, report.payload[1], report.payload[2], report.payload[3]);
                         }
                         else
                         {
@@ -484,63 +484,63 @@ namespace ePenGateway
                 case ROBOT_NEBULA_TYPE.ROBOT_FIRMWARE_DATA:
                     if (firWareEvt != null)
                     {
-                        firWareEvt(the_result.payload[0]);
+                        firWareEvt(report.payload[0]);
                     }
                     break;
                 case ROBOT_NEBULA_TYPE.ROBOT_RAW_RESULT:
                     if (rawResultEvt != null)
                     {
-                        rawResultEvt(the_result.payload[0]);
+                        rawResultEvt(report.payload[0]);
                     }
                     break;
                 case ROBOT_NEBULA_TYPE.ROBOT_GATEWAY_REBOOT:
                     if (gatewayRebootEvt != null)
                     {
-                        gatewayRebootEvt(the_result.payload[0]);
+                        gatewayRebootEvt(report.payload[0]);
                     }
                     break;
                 case ROBOT_NEBULA_TYPE.ROBOT_GATEWAY_VERSION:
                     if (gatewatVersionEvt != null)
                     {
-                        object obj = ByteToStruct(the_result.payload, typeof(ST_DEVICE_INFO));
+                        object obj = ByteToStruct(report.payload, typeof(ST_DEVICE_INFO));
                         if (obj == null)
                         {
                             break;
                         }
                         ST_DEVICE_INFO info = (ST_DEVICE_INFO)obj;
                         string strMac = GetMac(info.mac);
-                        string strVesion = info.version.version4.ToString() + "."
+                        string strVersion = info.version.version4.ToString() + "."
                                      + info.version.version3.ToString() + "."
                                      + info.version.version2.ToString() + "."
                                      + info.version.version.ToString();
 
-                        gatewatVersionEvt(strVesion, info.custom_num, info.class_num, info.device_num, strMac);
+                        gatewatVersionEvt(strVersion, info.custom_num, info.class_num, info.device_num, strMac);
                     }
                     break;
                 case ROBOT_NEBULA_TYPE.ROBOT_DEVICE_CHANGE:
                     if (deviceChangeEvt != null)
                     {
-                        bool stats = the_result.reserved == 0;
-                        ushort pid = BitConverter.ToUInt16(the_result.payload, 0);
+                        bool stats = report.reserved == 0;
+                        ushort pid = BitConverter.ToUInt16(report.payload, 0);
                         deviceChangeEvt(stats, pid);
                     }
                     break;
                 case ROBOT_NEBULA_TYPE.ROBOT_NODE_MODE:
                     if (nodeDeviceModeEvt != null)
                     {
-                        nodeDeviceModeEvt(the_result.payload[0]);
+                        nodeDeviceModeEvt(report.payload[0]);
                     }
                     break;
                 case ROBOT_NEBULA_TYPE.ROBOT_KEY_PRESS:
                     if (keyPressEvt != null)
                     {
-                        keyPressEvt((eKeyPress)the_result.payload[0]);
+                        keyPressEvt((eKeyPress)report.payload[0]);
                     }
                     break;
                 case ROBOT_NEBULA_TYPE.ROBOT_SHOW_PAGE:
                     if (showPageEvt != null)
                     {
-                        showPageEvt(the_result.reserved,the_result.payload[0], the_result.payload[1]);
+                        showPageEvt(report.reserved,report.payload[0], report.payload[1]);
                     }
                     break;
                 case ROBOT_NEBULA_TYPE.ROBOT_ORIGINAL_PACKET:
@@ -549,7 +549,7 @@ namespace ePenGateway
                         {
                             break;
                         }
-                        object obj = ByteToStruct(the_result.payload, typeof(PEN_INFO));
+                        object obj = ByteToStruct(report.payload, typeof(PEN_INFO));
                         if (obj == null)
                         {
                             break;
@@ -564,7 +564,7 @@ namespace ePenGateway
                 case ROBOT_NEBULA_TYPE.ROBOT_OPTIMIZE_PACKET:
                     if (returnOptimizePointDataEvt != null)
                     {
-                        object obj = ByteToStruct(the_result.payload, typeof(PEN_INFOF));
+                        object obj = ByteToStruct(report.payload, typeof(PEN_INFOF));
                         if (obj == null)
                         {
                             break;
@@ -576,7 +576,7 @@ namespace ePenGateway
                 case ROBOT_NEBULA_TYPE.ROBOT_EXIT_VOTE_MULIT:
                     if (multiVoteResultEvt != null)
                     {
-                        object obj = ByteToStruct(the_result.payload, typeof(multi_vote_result));
+                        object obj = ByteToStruct(report.payload, typeof(multi_vote_result));
                         if (obj == null)
                         {
                             break;
@@ -588,7 +588,7 @@ namespace ePenGateway
                 case ROBOT_NEBULA_TYPE.ROBOT_VOTE_ANSWER:
                     if (voteAnswerResultEvt != null)
                     {
-                        voteAnswerResultEvt(the_result.payload[0], the_result.payload[1]);
+                        voteAnswerResultEvt(report.payload[0], report.payload[1]);
                     }                  
                     break;
                 case ROBOT_NEBULA_TYPE.ROBOT_SYNC_TRANS_BEGIN:
@@ -596,8 +596,8 @@ namespace ePenGateway
                     {
                         // The note count comes from the reserved byte, not from the payload. The
                         // payload holds only the header struct.
-                        byte noteCount = the_result.reserved;
-                        note_header_info headerInfo = (note_header_info)ByteToStruct(the_result.payload, typeof(note_header_info));
+                        byte noteCount = report.reserved;
+                        note_header_info headerInfo = (note_header_info)ByteToStruct(report.payload, typeof(note_header_info));
                         startSyncNoteDataEvt(noteCount, ref headerInfo);
                     }
                     break;
@@ -609,7 +609,7 @@ namespace ePenGateway
                     break;
                 case ROBOT_NEBULA_TYPE.ROBOT_SYNC_PACKET:
                     {
-                        object obj = ByteToStruct(the_result.payload, typeof(PEN_INFO));
+                        object obj = ByteToStruct(report.payload, typeof(PEN_INFO));
                         if (obj == null)
                         {
                             // return has the same effect as break here, because nothing follows
@@ -626,27 +626,27 @@ namespace ePenGateway
                 case ROBOT_NEBULA_TYPE.ROBOT_MASS_MAC:
                     if (subDeviceMacEvt != null)
                     {
-                        StringBuilder Str = new StringBuilder();
+                        StringBuilder hexMac = new StringBuilder();
                         // Only the first six payload bytes form the address, printed as uppercase
                         // hex with no separators, for example "001A2B3C4D5E". GetMac produces
                         // lowercase, so addresses from the two events differ in case.
                         for (int i = 0; i < 6; i++)
                         {
-                            Str.Append(the_result.payload[i].ToString("X2"));
+                            hexMac.Append(report.payload[i].ToString("X2"));
                         }
                         // reserved identifies which sub-device this address belongs to.
-                        subDeviceMacEvt(the_result.reserved, Str.ToString());
+                        subDeviceMacEvt(report.reserved, hexMac.ToString());
                     }                 
                     break;
                 case ROBOT_NEBULA_TYPE.TELMEVEX_TYPE:
                     if (retPenTypeEvt != null)
                     {
-                        retPenTypeEvt(the_result.payload[0]);
+                        retPenTypeEvt(report.payload[0]);
                     }
                     break;
                 case ROBOT_NEBULA_TYPE.ROBOT_SEARCH_STORAGE:
                     {
-                        object obj = ByteToStruct(the_result.payload, typeof(storage_info));
+                        object obj = ByteToStruct(report.payload, typeof(storage_info));
                         if (obj == null)
                         {
                             break;
@@ -1038,22 +1038,22 @@ namespace ePenGateway
         /// </summary>
         public bool _GetAvailableDevice(int i, ref ushort nPid, ref ushort nVid, ref String strName, ref eDeviceType dtype)
         {
-            USB_INFO WAID = new USB_INFO();
-            bool ret = GetDeviceInfo(i,ref WAID);
+            USB_INFO usbInfo = new USB_INFO();
+            bool ret = GetDeviceInfo(i,ref usbInfo);
             if (!ret)
             {
                 return false;
             }
             // The name is a fixed-size ASCII buffer padded with NULs, so it is cut at the first
             // NUL to drop the padding.
-            strName = Encoding.ASCII.GetString(WAID.szDevName);
+            strName = Encoding.ASCII.GetString(usbInfo.szDevName);
             int index = strName.IndexOf('\0');
             if(index >= 0)
             {
                 strName = strName.Substring(0, index);
             }
-            nVid = WAID.nVendorNum;
-            nPid = WAID.nProductNum;
+            nVid = usbInfo.nVendorNum;
+            nPid = usbInfo.nProductNum;
 
             DEVICE_INFO devInfo = new DEVICE_INFO();
             if (GetDeviceInfo2(i, ref devInfo))
